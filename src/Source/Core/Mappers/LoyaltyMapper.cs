@@ -32,7 +32,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
             var loyaltyCardViewModel = new LoyaltyCard
             {
                 CardNumber = loyaltyCard.CardNumber,
-                CardTenderType = loyaltyCard.CardTenderType,
+                CardTenderType = (LoyaltyCardTenderType)loyaltyCard.CardTenderType,
                 CustomerAccount = loyaltyCard.CustomerAccount,
                 LoyaltyGroups = ConvertToViewModel(loyaltyCard.LoyaltyGroups),
                 PartyRecordId = loyaltyCard.PartyRecordId,

@@ -93,7 +93,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
 
             foreach (var deliveryPreferenceType in deliveryPreferenceTypes)
             {
-                deliveryPreferenceTypesViewModel.Add(deliveryPreferenceType);
+                deliveryPreferenceTypesViewModel.Add((Models.DeliveryPreferenceType)deliveryPreferenceType);
             }
 
             return deliveryPreferenceTypesViewModel;
