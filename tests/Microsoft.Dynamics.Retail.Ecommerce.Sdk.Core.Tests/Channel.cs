@@ -33,6 +33,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             store.Configuration.Currency = "USD";
             store.Configuration.DefaultLanguageId = "en-US";
             store.Configuration.GiftCardItemId = "GIFT";
+            store.Configuration.TimeZoneInfoId = "Asia/Tokyo";
             store.Categories.Add(new Category { RecordId = 10, Name = "Clothing" });
             store.Categories.Add(new Category { RecordId = 11, Name = "Gifts" });
 
@@ -67,6 +68,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             store.Inventory[SocksAndRedShirtKit] = 7;
             store.DiscountCodes["SAVE10"] = 10m;
             store.Promotions[Socks] = new List<string> { "Three socks for the price of two" };
+            store.DeliveryOptions.Add(new DeliveryOption { Code = "SHIP", Description = "Standard shipping" });
+            store.TenderTypes.Add(new TenderType { TenderTypeId = "CARD", OperationId = (int)RetailOperation.PayCard });
+            store.TenderTypes.Add(new TenderType { TenderTypeId = "GC", OperationId = (int)RetailOperation.PayGiftCertificate });
+            store.TenderTypes.Add(new TenderType { TenderTypeId = "LOY", OperationId = (int)RetailOperation.PayLoyalty });
             store.LoyaltyCards.Add(new LoyaltyCard { CardNumber = "LC-OK", CardTenderType = Commerce.Runtime.DataModel.LoyaltyCardTenderType.AsCardTender });
             store.LoyaltyCards.Add(new LoyaltyCard { CardNumber = "LC-BLOCKED", CardTenderType = Commerce.Runtime.DataModel.LoyaltyCardTenderType.Blocked });
         }
