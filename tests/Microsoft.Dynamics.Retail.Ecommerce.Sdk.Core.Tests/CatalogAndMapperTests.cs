@@ -19,6 +19,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
     {
         private static readonly DateTime NewYearUtc = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
+        /// <summary>
+        /// Demo controller gives the categories and their products.
+        /// </summary>
         [Fact]
         public void DemoControllerGivesTheCategoriesAndTheirProducts()
         {
@@ -28,6 +31,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
                 DemoController.GetProducts(Channel.Configuration.GetCurrentCulture()).Select(p => p.RecordId));
         }
 
+        /// <summary>
+        /// Demo controller get products by ids gives a master for a variant id.
+        /// </summary>
         [Fact]
         public void DemoControllerGetProductsByIdsGivesAMasterForAVariantId()
         {
@@ -36,6 +42,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(new[] { Channel.ShirtMaster, Channel.Scarf }, products.Select(p => p.RecordId));
         }
 
+        /// <summary>
+        /// Order mapper converts orders with their lines kits and the channel's time zone.
+        /// </summary>
         [Fact]
         public void OrderMapperConvertsOrdersWithTheirLinesKitsAndTheChannelsTimeZone()
         {
@@ -72,6 +81,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("Grey", unavailable.Color);
         }
 
+        /// <summary>
+        /// Channel mapper converts the configuration countries and states.
+        /// </summary>
         [Fact]
         public void ChannelMapperConvertsTheConfigurationCountriesAndStates()
         {
@@ -87,6 +99,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("USA WA Washington", states.Select(s => s.CountryRegionId + " " + s.StateId + " " + s.StateName).Single());
         }
 
+        /// <summary>
+        /// Checkout mapper converts gift cards and delivery preferences.
+        /// </summary>
         [Fact]
         public void CheckoutMapperConvertsGiftCardsAndDeliveryPreferences()
         {
@@ -104,6 +119,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(new[] { DeliveryPreferenceType.PickupFromStore, DeliveryPreferenceType.ElectronicDelivery }, line.DeliveryPreferenceTypes);
         }
 
+        /// <summary>
+        /// Loyalty mapper converts cards and transactions in the channel's time zone.
+        /// </summary>
         [Fact]
         public void LoyaltyMapperConvertsCardsAndTransactionsInTheChannelsTimeZone()
         {
@@ -127,6 +145,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(-5m, convertedTransaction.RewardPointAmountQuantity);
         }
 
+        /// <summary>
+        /// Shopping cart mapper converts delivery options card types and payment cards.
+        /// </summary>
         [Fact]
         public void ShoppingCartMapperConvertsDeliveryOptionsCardTypesAndPaymentCards()
         {
@@ -148,6 +169,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("tok u1 ****1111 account-1", tokenizedCard.CardTokenInfo.CardToken + " " + tokenizedCard.CardTokenInfo.UniqueCardId + " " + tokenizedCard.CardTokenInfo.MaskedCardNumber + " " + tokenizedCard.CardTokenInfo.ServiceAccountId);
         }
 
+        /// <summary>
+        /// Shopping cart mapper makes tender lines with the channel's tender types.
+        /// </summary>
         [Fact]
         public void ShoppingCartMapperMakesTenderLinesWithTheChannelsTenderTypes()
         {
@@ -164,6 +188,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.All(tenderLines, t => Assert.Equal("USD", t.Currency));
         }
 
+        /// <summary>
+        /// Shopping cart mapper refuses a missing or ambiguous tender type and a token without service account.
+        /// </summary>
         [Fact]
         public void ShoppingCartMapperRefusesAMissingOrAmbiguousTenderTypeAndATokenWithoutServiceAccount()
         {

@@ -19,12 +19,18 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
         private readonly AuthorizationManager authorizationManager = new AuthorizationManager();
         private readonly CustomerController controller = new CustomerController();
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CustomerControllerTests" /> class: a controller with the storefront's configuration and an authorization manager.
+        /// </summary>
         public CustomerControllerTests()
         {
             this.controller.SetConfiguration(Channel.Configuration);
             this.controller.SetAuthorizationManager(this.authorizationManager);
         }
 
+        /// <summary>
+        /// Create customer stores it with addresses and maps the user.
+        /// </summary>
         [Fact]
         public void CreateCustomerStoresItWithAddressesAndMapsTheUser()
         {
@@ -41,6 +47,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Throws<InvalidOperationException>(() => new CustomerController().CreateCustomer(new Customer { Email = NewEmail() }, "user"));
         }
 
+        /// <summary>
+        /// Get customer gives the stored customer or null.
+        /// </summary>
         [Fact]
         public void GetCustomerGivesTheStoredCustomerOrNull()
         {
@@ -56,6 +65,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Null(this.controller.GetCustomer("no-such-account"));
         }
 
+        /// <summary>
+        /// Update customer stores what is set and keeps what is left null.
+        /// </summary>
         [Fact]
         public void UpdateCustomerStoresWhatIsSetAndKeepsWhatIsLeftNull()
         {
@@ -75,6 +87,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(2, updated.Addresses.Count());
         }
 
+        /// <summary>
+        /// Update addresses updates known addresses in place and adds new ones.
+        /// </summary>
         [Fact]
         public void UpdateAddressesUpdatesKnownAddressesInPlaceAndAddsNewOnes()
         {
@@ -97,6 +112,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Null(this.controller.GetAddresses("no-such-account"));
         }
 
+        /// <summary>
+        /// Search customers finds a stored email.
+        /// </summary>
         [Fact]
         public void SearchCustomersFindsAStoredEmail()
         {
@@ -109,6 +127,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Null(this.controller.SearchCustomersAndReturnCustomerId(NewEmail()));
         }
 
+        /// <summary>
+        /// Associate customer makes a customer named by the email when the given name is empty.
+        /// </summary>
         [Fact]
         public void AssociateCustomerMakesACustomerNamedByTheEmailWhenTheGivenNameIsEmpty()
         {
@@ -124,6 +145,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(accountNumber, map.CustomerId);
         }
 
+        /// <summary>
+        /// Get registered customer id by email address needs an active map.
+        /// </summary>
         [Fact]
         public void GetRegisteredCustomerIdByEmailAddressNeedsAnActiveMap()
         {
@@ -137,6 +161,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Null(this.controller.GetRegisteredCustomerIdByEmailAddress(NewEmail()));
         }
 
+        /// <summary>
+        /// Account activation mails validates and creates the customer of a party.
+        /// </summary>
         [Fact]
         public void AccountActivationMailsValidatesAndCreatesTheCustomerOfAParty()
         {
@@ -162,6 +189,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Throws<DataValidationException>(() => this.controller.ValidateAccountActivationRequest(email, "token-1"));
         }
 
+        /// <summary>
+        /// Create customer by email gives an existing customer and refuses an email with none.
+        /// </summary>
         [Fact]
         public void CreateCustomerByEmailGivesAnExistingCustomerAndRefusesAnEmailWithNone()
         {
@@ -178,6 +208,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("NoCustomerExistsWithGivenEmailError", none.ErrorResourceId);
         }
 
+        /// <summary>
+        /// Send email to customer mails the reset template with the activation URL.
+        /// </summary>
         [Fact]
         public void SendEmailToCustomerMailsTheResetTemplateWithTheActivationUrl()
         {
@@ -191,6 +224,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("ActivationUrl=https://shop.test/reset", mail.Parameters.Select(p => p.Name + "=" + p.Value).Single());
         }
 
+        /// <summary>
+        /// Address value comparer compares the address fields ignoring case and nulls.
+        /// </summary>
         [Fact]
         public void AddressValueComparerComparesTheAddressFieldsIgnoringCaseAndNulls()
         {
@@ -205,6 +241,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.False(CustomerMapper.AddressValueComparer(stored, otherZip));
         }
 
+        /// <summary>
+        /// Update data model replaces the primary address by record id or adds it as the only primary.
+        /// </summary>
         [Fact]
         public void UpdateDataModelReplacesThePrimaryAddressByRecordIdOrAddsItAsTheOnlyPrimary()
         {

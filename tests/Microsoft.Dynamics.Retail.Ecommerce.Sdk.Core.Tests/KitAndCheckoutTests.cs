@@ -18,6 +18,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
 
         private readonly ShoppingCartController controller = Channel.CartController();
 
+        /// <summary>
+        /// Get kit configuration information gives the kit variant with its prices and availability.
+        /// </summary>
         [Fact]
         public void GetKitConfigurationInformationGivesTheKitVariantWithItsPricesAndAvailability()
         {
@@ -36,6 +39,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(7m, kit.AvailabilityCount);
         }
 
+        /// <summary>
+        /// Get kit configuration information checks its arguments.
+        /// </summary>
         [Fact]
         public void GetKitConfigurationInformationChecksItsArguments()
         {
@@ -45,6 +51,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Throws<ArgumentNullException>(() => this.controller.GetKitConfigurationInformation(Channel.KitMaster, 1, SocksAndRedShirt, null, null));
         }
 
+        /// <summary>
+        /// Cart at data level all carries kit components.
+        /// </summary>
         [Fact]
         public void CartAtDataLevelAllCarriesKitComponents()
         {
@@ -75,6 +84,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("Included", shirt.PriceWithCurrency);
         }
 
+        /// <summary>
+        /// Commence checkout copies the cart and leaves it as it was.
+        /// </summary>
         [Fact]
         public void CommenceCheckoutCopiesTheCartAndLeavesItAsItWas()
         {
@@ -95,6 +107,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Throws<DataValidationException>(() => this.Get(previousCheckout));
         }
 
+        /// <summary>
+        /// Commence checkout clears a blocked or unknown loyalty card and only traces a failed delete.
+        /// </summary>
         [Fact]
         public void CommenceCheckoutClearsABlockedOrUnknownLoyaltyCardAndOnlyTracesAFailedDelete()
         {

@@ -14,6 +14,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
     {
         private readonly ShoppingCartController controller = Channel.CartController();
 
+        /// <summary>
+        /// Add items prices plain variant and gift card listings in a new cart.
+        /// </summary>
         [Fact]
         public void AddItemsPricesPlainVariantAndGiftCardListingsInANewCart()
         {
@@ -29,6 +32,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("$55.00", cart.TotalAmountWithCurrency);
         }
 
+        /// <summary>
+        /// Add items for a customer adds to its active cart.
+        /// </summary>
         [Fact]
         public void AddItemsForACustomerAddsToItsActiveCart()
         {
@@ -42,6 +48,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(5m + 22m, second.TotalAmount);
         }
 
+        /// <summary>
+        /// Quantities of zero are refused and change nothing.
+        /// </summary>
         [Fact]
         public void QuantitiesOfZeroAreRefusedAndChangeNothing()
         {
@@ -58,6 +67,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(5m, unchanged.TotalAmount);
         }
 
+        /// <summary>
+        /// Get shopping cart fills what each data level asks.
+        /// </summary>
         [Fact]
         public void GetShoppingCartFillsWhatEachDataLevelAsks()
         {
@@ -79,6 +91,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("$5.00", detailed.Items.Single().PriceWithCurrency);
         }
 
+        /// <summary>
+        /// Get shopping cart refuses an unknown or empty id.
+        /// </summary>
         [Fact]
         public void GetShoppingCartRefusesAnUnknownOrEmptyId()
         {
@@ -88,6 +103,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Throws<ArgumentNullException>(() => this.Get(" ", ShoppingCartDataLevel.Minimal));
         }
 
+        /// <summary>
+        /// Remove items takes the lines and their amounts away.
+        /// </summary>
         [Fact]
         public void RemoveItemsTakesTheLinesAndTheirAmountsAway()
         {
@@ -100,6 +118,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(20m, removed.TotalAmount);
         }
 
+        /// <summary>
+        /// Update items changes quantities and totals.
+        /// </summary>
         [Fact]
         public void UpdateItemsChangesQuantitiesAndTotals()
         {
@@ -112,6 +133,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(15m + 20m, updated.TotalAmount);
         }
 
+        /// <summary>
+        /// Move items between carts empties the source into the destination.
+        /// </summary>
         [Fact]
         public void MoveItemsBetweenCartsEmptiesTheSourceIntoTheDestination()
         {
@@ -131,6 +155,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(3, unchanged.Items.Count);
         }
 
+        /// <summary>
+        /// Get active shopping cart gives the customer's cart until it expires.
+        /// </summary>
         [Fact]
         public void GetActiveShoppingCartGivesTheCustomersCartUntilItExpires()
         {
@@ -148,6 +175,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Null(expired);
         }
 
+        /// <summary>
+        /// Claim anonymous cart gives it to the customer once.
+        /// </summary>
         [Fact]
         public void ClaimAnonymousCartGivesItToTheCustomerOnce()
         {
@@ -162,6 +192,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Null(claimedAgain);
         }
 
+        /// <summary>
+        /// Add or remove promotion code changes the discount and refuses unknown codes.
+        /// </summary>
         [Fact]
         public void AddOrRemovePromotionCodeChangesTheDiscountAndRefusesUnknownCodes()
         {
@@ -180,6 +213,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Throws<DataValidationException>(() => this.PromotionCode(cartId, "NOSUCHCODE", true));
         }
 
+        /// <summary>
+        /// Get all promotions for shopping cart shows them only at data level all.
+        /// </summary>
         [Fact]
         public void GetAllPromotionsForShoppingCartShowsThemOnlyAtDataLevelAll()
         {
@@ -195,6 +231,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.All(detailed.Items, i => Assert.Empty(i.PromotionLines));
         }
 
+        /// <summary>
+        /// Cart affiliation loyalty tiers read back as set replacing earlier ones.
+        /// </summary>
         [Fact]
         public void CartAffiliationLoyaltyTiersReadBackAsSetReplacingEarlierOnes()
         {
