@@ -34,8 +34,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             store.Configuration.DefaultLanguageId = "en-US";
             store.Configuration.GiftCardItemId = "GIFT";
             store.Configuration.TimeZoneInfoId = "Asia/Tokyo";
-            store.Categories.Add(new Category { RecordId = 10, Name = "Clothing" });
-            store.Categories.Add(new Category { RecordId = 11, Name = "Gifts" });
+            store.Categories.Add(new Category { RecordId = 10 });
+            store.Categories.Add(new Category { RecordId = 11 });
 
             store.Products.Add(Product(Socks, "SOCK", "Socks", 10, "/img/socks.png"));
             Product shirt = Product(ShirtMaster, "SHIRT", "Shirt", 10, "/img/shirt.png");

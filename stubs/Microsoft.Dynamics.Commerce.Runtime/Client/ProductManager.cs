@@ -30,15 +30,20 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         }
 
         /// <summary>
-        /// Searches products by product or variant ids and by categories.
+        /// Searches the products of the current channel by product or variant ids and by categories.
         /// </summary>
         /// <param name="criteria">The criteria.</param>
         /// <param name="settings">The query settings.</param>
-        /// <returns>The products found, each once, and the product record id of each id found.</returns>
+        /// <returns>The products found, each once, and the product record id of each id found; none for another channel.</returns>
         public ProductSearchResult SearchProducts(ProductSearchCriteria criteria, QueryResultSettings settings)
         {
             var products = new List<Product>();
             var lookup = new Dictionary<long, long>();
+            if (criteria.ChannelId != this.store.ChannelId)
+            {
+                return new ProductSearchResult(products, lookup);
+            }
+
             foreach (long id in criteria.Ids ?? new long[0])
             {
                 Product product = FindProduct(this.store, id);

@@ -338,11 +338,6 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// Gets or sets the record id.
         /// </summary>
         public long RecordId { get; set; }
-
-        /// <summary>
-        /// Gets or sets the name.
-        /// </summary>
-        public string Name { get; set; }
     }
 
     /// <summary>
