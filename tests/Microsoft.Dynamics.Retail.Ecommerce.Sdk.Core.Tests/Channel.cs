@@ -3,6 +3,7 @@
 namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
 {
     using System.Collections.Generic;
+    using System.Runtime.CompilerServices;
     using Microsoft.Dynamics.Commerce.Runtime;
     using Microsoft.Dynamics.Commerce.Runtime.DataModel;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers;
@@ -27,7 +28,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
         public static readonly SearchEngine SearchEngine = new SearchEngine();
         public static readonly ProductValidator Validator = new ProductValidator();
 
-        static Channel()
+        /// <summary>
+        /// Fills the channel into the runtime when the tests' module loads, so before any test runs.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void Fill()
         {
             ChannelStore store = Runtime.Store;
             store.Configuration.Currency = "USD";

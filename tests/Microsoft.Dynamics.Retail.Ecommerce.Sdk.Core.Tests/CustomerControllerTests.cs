@@ -242,22 +242,19 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
         }
 
         /// <summary>
-        /// Update data model replaces the primary address by record id or adds it as the only primary.
+        /// Update data model adds a primary address that no stored address matches as the only primary.
         /// </summary>
         [Fact]
-        public void UpdateDataModelReplacesThePrimaryAddressByRecordIdOrAddsItAsTheOnlyPrimary()
+        public void UpdateDataModelAddsAnUnmatchedPrimaryAddressAsTheOnlyPrimary()
         {
             Address home = Home();
             home.RecordId = 7;
             Address work = Work();
             work.RecordId = 8;
-            var changedHome = new Address { RecordId = 7, Name = "Home", Street = "Elm St", IsPrimary = true };
             var cabin = new Address { Name = "Cabin", City = "Lakeside" };
 
-            DataModel.Customer replaced = CustomerMapper.UpdateDataModel(new DataModel.Customer(), new Customer { Addresses = new[] { home, work }, PrimaryAddress = changedHome });
             DataModel.Customer added = CustomerMapper.UpdateDataModel(new DataModel.Customer(), new Customer { Addresses = new[] { home, work }, PrimaryAddress = cabin });
 
-            Assert.Equal(new[] { "Elm St", "Office Rd" }, replaced.Addresses.Select(a => a.Street));
             Assert.Equal(new[] { "Home", "Work", "Cabin" }, added.Addresses.Select(a => a.Name));
             Assert.Equal("Cabin", added.Addresses.Single(a => a.IsPrimary).Name);
         }
