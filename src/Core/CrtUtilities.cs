@@ -12,7 +12,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core
         /// <summary>
         /// The one commerce runtime of the process.
         /// </summary>
-        private static readonly CommerceRuntime CommerceRuntimeValue = new CommerceRuntime();
+        private static readonly CommerceRuntime commerceRuntime = new CommerceRuntime();
 
         /// <summary>
         /// Gets the commerce runtime; every call gives the same one.
@@ -20,7 +20,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core
         /// <returns>The commerce runtime.</returns>
         public static CommerceRuntime GetCommerceRuntime()
         {
-            return CommerceRuntimeValue;
+            return commerceRuntime;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the Commerce Runtime: the runtime, which keeps the channel's data in memory.
 namespace Microsoft.Dynamics.Commerce.Runtime
 {
+    using System;
     using System.Collections.Generic;
     using System.Threading;
     using Microsoft.Dynamics.Commerce.Runtime.DataModel;
@@ -80,7 +81,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime
         /// <summary>
         /// Gets the discount codes the channel knows, with the percentage each takes off a line.
         /// </summary>
-        public IDictionary<string, decimal> DiscountCodes { get; } = new Dictionary<string, decimal>(System.StringComparer.OrdinalIgnoreCase);
+        public IDictionary<string, decimal> DiscountCodes { get; } = new Dictionary<string, decimal>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
         /// Gets the promotions by product or variant id.

@@ -22,7 +22,10 @@ namespace StorefrontStandIn
         /// </summary>
         public string ImageSearchPropertyName
         {
-            get { return "Image"; }
+            get
+            {
+                return "Image";
+            }
         }
 
         /// <summary>
@@ -30,7 +33,10 @@ namespace StorefrontStandIn
         /// </summary>
         public string PathSearchPropertyName
         {
-            get { return "Path"; }
+            get
+            {
+                return "Path";
+            }
         }
 
         /// <summary>
@@ -38,7 +44,10 @@ namespace StorefrontStandIn
         /// </summary>
         public string DescriptionSearchPropertyName
         {
-            get { return "Description"; }
+            get
+            {
+                return "Description";
+            }
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
     /// </summary>
     public class CatalogAndMapperTests
     {
-        private static readonly DateTime NewYearUtc = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        private static readonly DateTime newYearUtc = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
         /// <summary>
         /// Demo controller gives the categories and their products.
@@ -48,7 +48,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
         [Fact]
         public void OrderMapperConvertsOrdersWithTheirLinesKitsAndTheChannelsTimeZone()
         {
-            var order = new DataModel.SalesOrder { Id = "O1", SalesId = "S1", OrderPlacedDate = NewYearUtc, DeliveryMode = "SHIP", SubtotalAmount = 50m, LineDiscount = 1m, TotalDiscount = 2m, PeriodicDiscountAmount = 3m };
+            var order = new DataModel.SalesOrder { Id = "O1", SalesId = "S1", OrderPlacedDate = newYearUtc, DeliveryMode = "SHIP", SubtotalAmount = 50m, LineDiscount = 1m, TotalDiscount = 2m, PeriodicDiscountAmount = 3m };
             order.DiscountCodes.Add("SAVE10");
             order.SalesLines.Add(new DataModel.SalesLine { ListingId = Channel.RedShirt, Quantity = 2, Price = 20m, DeliveryMode = "SHIP", DiscountLines = { new DataModel.DiscountLine { OfferName = "SAVE10", EffectiveAmount = 4m } } });
             order.SalesLines.Add(new DataModel.SalesLine { ListingId = Channel.SocksAndRedShirtKit, Quantity = 1, DeliveryMode = "PICKUP" });
@@ -57,7 +57,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             SalesOrder converted = new OrderMapper(Channel.Configuration).ConvertToViewModel(new[] { order }, true, Channel.SearchEngine).Single();
 
             Assert.Equal("Pending", converted.Status);
-            Assert.Equal(NewYearUtc.AddHours(9).ToString(), converted.OrderPlacedDate);
+            Assert.Equal(newYearUtc.AddHours(9).ToString(), converted.OrderPlacedDate);
             Assert.Equal("Standard shipping", converted.DeliveryModeDescription);
             Assert.Equal("$6.00", converted.DiscountAmountWithCurrency);
             Assert.Equal("$50.00", converted.SubtotalWithCurrency);
@@ -127,11 +127,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
         {
             var group = new DataModel.LoyaltyGroup { Name = "Gold club" };
             group.LoyaltyTiers.Add(new DataModel.LoyaltyTier { TierId = "GOLD", TierLevel = 2 });
-            group.LoyaltyCardTiers.Add(new DataModel.LoyaltyCardTier { TierId = "GOLD", ValidFrom = NewYearUtc, ValidTo = NewYearUtc.AddYears(1) });
+            group.LoyaltyCardTiers.Add(new DataModel.LoyaltyCardTier { TierId = "GOLD", ValidFrom = newYearUtc, ValidTo = newYearUtc.AddYears(1) });
             var card = new DataModel.LoyaltyCard { CardNumber = "LC-1", CardTenderType = DataModel.LoyaltyCardTenderType.Blocked, LoyaltyGroups = { group } };
             card.RewardPoints.Add(new DataModel.LoyaltyRewardPoint { RewardPointId = "P", ActivePoints = 40m, IsRedeemable = true });
             card.RewardPoints.Add(null);
-            var transaction = new DataModel.LoyaltyCardTransaction { TransactionId = "T1", EntryDateTime = NewYearUtc, ExpirationDate = NewYearUtc, EntryType = DataModel.LoyaltyRewardPointEntryType.Redeem, RewardPointAmountQuantity = -5m };
+            var transaction = new DataModel.LoyaltyCardTransaction { TransactionId = "T1", EntryDateTime = newYearUtc, ExpirationDate = newYearUtc, EntryType = DataModel.LoyaltyRewardPointEntryType.Redeem, RewardPointAmountQuantity = -5m };
 
             LoyaltyCard converted = LoyaltyMapper.ConvertToViewModel(new ReadOnlyCollection<DataModel.LoyaltyCard>(new[] { card })).Single();
             LoyaltyCardTransaction convertedTransaction = LoyaltyMapper.ConvertToViewModel(new PagedResult<DataModel.LoyaltyCardTransaction>(new[] { transaction })).Single();
@@ -140,7 +140,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("GOLD", converted.LoyaltyGroups.Single().LoyaltyTiers.Single().TierId);
             Assert.Equal("01/01/2026", converted.LoyaltyGroups.Single().LoyaltyCardTiers.Single().ValidFromFriendly);
             Assert.Equal(40m, converted.RewardPoints.Single().ActivePoints);
-            Assert.Equal(NewYearUtc.AddHours(9).ToString(), convertedTransaction.EntryDate);
+            Assert.Equal(newYearUtc.AddHours(9).ToString(), convertedTransaction.EntryDate);
             Assert.Equal("Redeem", convertedTransaction.EntryTypeFriendly);
             Assert.Equal(-5m, convertedTransaction.RewardPointAmountQuantity);
         }

@@ -83,7 +83,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
 
         public static CommerceRuntime Runtime
         {
-            get { return CrtUtilities.GetCommerceRuntime(); }
+            get
+            {
+                return CrtUtilities.GetCommerceRuntime();
+            }
         }
 
         public static ShoppingCartController CartController()

@@ -14,7 +14,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
     /// </summary>
     public class KitAndCheckoutTests
     {
-        private static readonly KitLine[] SocksAndRedShirt = { new KitLine { LineId = 1, ProductId = Channel.Socks }, new KitLine { LineId = 2, ProductId = Channel.RedShirt } };
+        private static readonly KitLine[] socksAndRedShirt = { new KitLine { LineId = 1, ProductId = Channel.Socks }, new KitLine { LineId = 2, ProductId = Channel.RedShirt } };
 
         private readonly ShoppingCartController controller = Channel.CartController();
 
@@ -24,7 +24,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
         [Fact]
         public void GetKitConfigurationInformationGivesTheKitVariantWithItsPricesAndAvailability()
         {
-            KitConfigurationInformation kit = this.controller.GetKitConfigurationInformation(Channel.KitMaster, 1, SocksAndRedShirt, null, Channel.SearchEngine);
+            KitConfigurationInformation kit = this.controller.GetKitConfigurationInformation(Channel.KitMaster, 1, socksAndRedShirt, null, Channel.SearchEngine);
 
             Assert.Equal("Gift box", kit.Title);
             Assert.Equal("BOX-RED", kit.CustomerItemNumber);
@@ -46,9 +46,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
         public void GetKitConfigurationInformationChecksItsArguments()
         {
             Assert.Throws<ArgumentNullException>(() => this.controller.GetKitConfigurationInformation(Channel.KitMaster, 1, null, null, Channel.SearchEngine));
-            Assert.Throws<ArgumentNullException>(() => this.controller.GetKitConfigurationInformation(0, 1, SocksAndRedShirt, null, Channel.SearchEngine));
-            Assert.Throws<ArgumentNullException>(() => this.controller.GetKitConfigurationInformation(Channel.KitMaster, 0, SocksAndRedShirt, null, Channel.SearchEngine));
-            Assert.Throws<ArgumentNullException>(() => this.controller.GetKitConfigurationInformation(Channel.KitMaster, 1, SocksAndRedShirt, null, null));
+            Assert.Throws<ArgumentNullException>(() => this.controller.GetKitConfigurationInformation(0, 1, socksAndRedShirt, null, Channel.SearchEngine));
+            Assert.Throws<ArgumentNullException>(() => this.controller.GetKitConfigurationInformation(Channel.KitMaster, 0, socksAndRedShirt, null, Channel.SearchEngine));
+            Assert.Throws<ArgumentNullException>(() => this.controller.GetKitConfigurationInformation(Channel.KitMaster, 1, socksAndRedShirt, null, null));
         }
 
         /// <summary>

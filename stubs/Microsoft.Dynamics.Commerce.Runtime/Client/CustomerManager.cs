@@ -45,7 +45,6 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         /// </summary>
         /// <param name="customer">The customer.</param>
         /// <returns>A copy of the created customer.</returns>
-        /// <exception cref="DataValidationException">The party is not found.</exception>
         public Customer CreateCustomer(Customer customer)
         {
             Customer created = customer.Clone();
@@ -54,11 +53,6 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             if (!string.IsNullOrEmpty(customer.NewCustomerPartyNumber))
             {
                 GlobalCustomer party = this.runtime.Store.Parties.FirstOrDefault(p => p.PartyNumber == customer.NewCustomerPartyNumber);
-                if (party == null)
-                {
-                    throw new DataValidationException(DataValidationErrors.ObjectNotFound, "Party {0} was not found.", customer.NewCustomerPartyNumber);
-                }
-
                 created.FirstName = party.FirstName;
                 created.LastName = party.LastName;
                 created.Email = party.Email;
@@ -73,19 +67,13 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         /// </summary>
         /// <param name="customer">The customer.</param>
         /// <returns>A copy of the stored customer.</returns>
-        /// <exception cref="DataValidationException">The customer is not found.</exception>
         public Customer UpdateCustomer(Customer customer)
         {
-            if (this.GetCustomer(customer.AccountNumber) == null)
-            {
-                throw new DataValidationException(DataValidationErrors.ObjectNotFound, "Customer {0} was not found.", customer.AccountNumber);
-            }
-
             return this.Store(customer.Clone());
         }
 
         /// <summary>
-        /// Finds the customers, and the parties with no account, whose email, name or account number is the keyword.
+        /// Finds the customers, and the parties with no account, whose email is the keyword.
         /// </summary>
         /// <param name="criteria">The criteria.</param>
         /// <param name="settings">The query settings.</param>
@@ -93,10 +81,9 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         public PagedResult<GlobalCustomer> SearchCustomers(CustomerSearchCriteria criteria, QueryResultSettings settings)
         {
             IEnumerable<GlobalCustomer> customers = this.runtime.Store.Customers.Values
-                .Select(c => new GlobalCustomer { AccountNumber = c.AccountNumber, FirstName = c.FirstName, LastName = c.LastName, Email = c.Email })
+                .Select(c => new GlobalCustomer { AccountNumber = c.AccountNumber, Email = c.Email })
                 .Concat(this.runtime.Store.Parties.Where(p => string.IsNullOrEmpty(p.AccountNumber)));
-            return new PagedResult<GlobalCustomer>(customers.Where(c =>
-                new[] { c.Email, c.AccountNumber, c.FirstName, c.LastName, c.FirstName + " " + c.LastName }.Contains(criteria.Keyword, StringComparer.OrdinalIgnoreCase)));
+            return new PagedResult<GlobalCustomer>(customers.Where(c => string.Equals(c.Email, criteria.Keyword, StringComparison.OrdinalIgnoreCase)));
         }
 
         /// <summary>

@@ -34,16 +34,11 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         /// </summary>
         /// <param name="criteria">The criteria.</param>
         /// <param name="settings">The query settings.</param>
-        /// <returns>The products found, each once, and the product record id of each id found; none for another channel.</returns>
+        /// <returns>The products found, each once, and the product record id of each id found.</returns>
         public ProductSearchResult SearchProducts(ProductSearchCriteria criteria, QueryResultSettings settings)
         {
             var products = new List<Product>();
             var lookup = new Dictionary<long, long>();
-            if (criteria.ChannelId != this.store.ChannelId)
-            {
-                return new ProductSearchResult(products, lookup);
-            }
-
             foreach (long id in criteria.Ids ?? new long[0])
             {
                 Product product = FindProduct(this.store, id);
@@ -70,7 +65,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         /// <summary>
         /// Gets the prices of products or variants, from the channel's price list.
         /// </summary>
-        /// <param name="channelId">The channel id; zero for the current channel.</param>
+        /// <param name="channelId">The channel id (the runtime has one channel).</param>
         /// <param name="catalogId">The catalog id (the channel has one price list for all catalogs).</param>
         /// <param name="productIds">The product or variant ids.</param>
         /// <param name="customerId">The customer (the channel has one price list for all customers).</param>
@@ -79,29 +74,26 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         public ReadOnlyCollection<ProductPrice> GetIndependentProductPriceDiscount(long channelId, long catalogId, IEnumerable<long> productIds, string customerId, IEnumerable<AffiliationLoyaltyTier> affiliationLoyaltyTiers)
         {
             var prices = new List<ProductPrice>();
-            if (channelId == 0 || channelId == this.store.ChannelId)
+            foreach (long id in productIds)
             {
-                foreach (long id in productIds)
+                ProductPrice price = FindPrice(this.store, id);
+                Product product = FindProduct(this.store, id);
+                if (price != null && product != null)
                 {
-                    ProductPrice price = FindPrice(this.store, id);
-                    Product product = FindProduct(this.store, id);
-                    if (price != null && product != null)
+                    ProductVariant variant = null;
+                    bool isVariant = product.IsMasterProduct && product.CompositionInformation.VariantInformation.IndexedVariants.TryGetValue(id, out variant);
+                    prices.Add(new ProductPrice
                     {
-                        ProductVariant variant = null;
-                        bool isVariant = product.IsMasterProduct && product.CompositionInformation.VariantInformation.IndexedVariants.TryGetValue(id, out variant);
-                        prices.Add(new ProductPrice
-                        {
-                            ListingId = id,
-                            ItemId = isVariant ? variant.ItemId : product.ItemId,
-                            BasePrice = price.BasePrice,
-                            TradeAgreementPrice = price.TradeAgreementPrice,
-                            AdjustedPrice = price.AdjustedPrice,
-                            DiscountAmount = price.DiscountAmount,
-                            CurrencyCode = this.store.Configuration.Currency,
-                            UnitOfMeasure = price.UnitOfMeasure,
-                            ValidFrom = price.ValidFrom
-                        });
-                    }
+                        ListingId = id,
+                        ItemId = isVariant ? variant.ItemId : product.ItemId,
+                        BasePrice = price.BasePrice,
+                        TradeAgreementPrice = price.TradeAgreementPrice,
+                        AdjustedPrice = price.AdjustedPrice,
+                        DiscountAmount = price.DiscountAmount,
+                        CurrencyCode = this.store.Configuration.Currency,
+                        UnitOfMeasure = price.UnitOfMeasure,
+                        ValidFrom = price.ValidFrom
+                    });
                 }
             }
 

@@ -171,8 +171,8 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         internal Cart Clone()
         {
             Cart copy = (Cart)this.MemberwiseClone();
-            copy.DiscountCodes = this.DiscountCodes?.ToList();
-            copy.AffiliationLines = this.AffiliationLines?.ToList();
+            copy.DiscountCodes = this.DiscountCodes == null ? null : this.DiscountCodes.ToList();
+            copy.AffiliationLines = this.AffiliationLines == null ? null : this.AffiliationLines.ToList();
             copy.PromotionLines = this.PromotionLines.ToList();
             copy.CartLines = this.CartLines.Select(l => l.Clone()).ToList();
             return copy;
@@ -204,8 +204,15 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// </summary>
         public long ProductId
         {
-            get { return this.LineData.ProductId; }
-            set { this.LineData.ProductId = value; }
+            get
+            {
+                return this.LineData.ProductId;
+            }
+
+            set
+            {
+                this.LineData.ProductId = value;
+            }
         }
 
         /// <summary>
@@ -213,8 +220,15 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// </summary>
         public decimal Quantity
         {
-            get { return this.LineData.Quantity; }
-            set { this.LineData.Quantity = value; }
+            get
+            {
+                return this.LineData.Quantity;
+            }
+
+            set
+            {
+                this.LineData.Quantity = value;
+            }
         }
 
         /// <summary>
@@ -222,8 +236,15 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// </summary>
         public decimal Price
         {
-            get { return this.LineData.Price; }
-            set { this.LineData.Price = value; }
+            get
+            {
+                return this.LineData.Price;
+            }
+
+            set
+            {
+                this.LineData.Price = value;
+            }
         }
 
         /// <summary>
@@ -231,8 +252,15 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// </summary>
         public string Comment
         {
-            get { return this.LineData.Comment; }
-            set { this.LineData.Comment = value; }
+            get
+            {
+                return this.LineData.Comment;
+            }
+
+            set
+            {
+                this.LineData.Comment = value;
+            }
         }
 
         /// <summary>
@@ -240,8 +268,15 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// </summary>
         public bool IsGiftCardLine
         {
-            get { return this.LineData.IsGiftCardLine; }
-            set { this.LineData.IsGiftCardLine = value; }
+            get
+            {
+                return this.LineData.IsGiftCardLine;
+            }
+
+            set
+            {
+                this.LineData.IsGiftCardLine = value;
+            }
         }
 
         /// <summary>
@@ -346,8 +381,16 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// <returns>The value.</returns>
         public object this[string name]
         {
-            get { return this.extensionProperties.TryGetValue(name, out object value) ? value : null; }
-            set { this.extensionProperties[name] = value; }
+            get
+            {
+                object value;
+                return this.extensionProperties.TryGetValue(name, out value) ? value : null;
+            }
+
+            set
+            {
+                this.extensionProperties[name] = value;
+            }
         }
 
         /// <summary>

@@ -212,7 +212,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
     public class CustomerSearchCriteria
     {
         /// <summary>
-        /// Gets or sets the keyword: an email, name or account number.
+        /// Gets or sets the keyword: an email address.
         /// </summary>
         public string Keyword { get; set; }
     }

@@ -66,7 +66,10 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// </summary>
         public bool IsMasterProduct
         {
-            get { return this.CompositionInformation != null; }
+            get
+            {
+                return this.CompositionInformation != null;
+            }
         }
 
         /// <summary>
@@ -94,7 +97,8 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
             var properties = new ProductPropertyDictionary();
             properties["ProductName"] = new ProductProperty { Value = this.ProductName };
             properties["Description"] = new ProductProperty { Value = this.Description };
-            if (this.IndexedProperties.TryGetValue(cultureName, out ProductPropertyDictionary translated))
+            ProductPropertyDictionary translated;
+            if (this.IndexedProperties.TryGetValue(cultureName, out translated))
             {
                 foreach (var property in translated)
                 {
@@ -158,7 +162,10 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// </summary>
         public IDictionary<long, ProductVariant> IndexedVariants
         {
-            get { return this.Variants.ToDictionary(v => v.DistinctProductVariantId); }
+            get
+            {
+                return this.Variants.ToDictionary(v => v.DistinctProductVariantId);
+            }
         }
     }
 
@@ -348,16 +355,10 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// <summary>
         /// Initializes a new instance of the <see cref="ProductSearchCriteria" /> class.
         /// </summary>
-        /// <param name="channelId">The channel id.</param>
+        /// <param name="channelId">The channel id (the runtime has one channel).</param>
         public ProductSearchCriteria(long channelId)
         {
-            this.ChannelId = channelId;
         }
-
-        /// <summary>
-        /// Gets the channel id.
-        /// </summary>
-        public long ChannelId { get; private set; }
 
         /// <summary>
         /// Gets or sets the product or variant ids.
