@@ -141,6 +141,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("01/01/2026", converted.LoyaltyGroups.Single().LoyaltyCardTiers.Single().ValidFromFriendly);
             Assert.Equal(40m, converted.RewardPoints.Single().ActivePoints);
             Assert.Equal(newYearUtc.AddHours(9).ToString(), convertedTransaction.EntryDate);
+            Assert.Equal(newYearUtc.AddHours(9).ToShortTimeString(), convertedTransaction.EntryTime);
             Assert.Equal("Redeem", convertedTransaction.EntryTypeFriendly);
             Assert.Equal(-5m, convertedTransaction.RewardPointAmountQuantity);
         }

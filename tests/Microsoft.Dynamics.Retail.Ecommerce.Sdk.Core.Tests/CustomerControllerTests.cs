@@ -85,6 +85,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal("Elm St", updated.PrimaryAddress.Street);
             Assert.Equal(stored.PrimaryAddress.RecordId, updated.PrimaryAddress.RecordId);
             Assert.Equal(2, updated.Addresses.Count());
+            this.controller.UpdateCustomer(new Customer { AccountNumber = accountNumber, LastName = "Lo", Addresses = updated.Addresses });
+            Assert.Equal("Lo", this.controller.GetCustomer(accountNumber).LastName);
         }
 
         /// <summary>
@@ -217,7 +219,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             string email = NewEmail();
             string accountNumber = this.CreateCustomer(email, "user-mail").AccountNumber;
 
-            this.controller.SendEmailToCustomer(accountNumber, "any", "https://shop.test/reset");
+            this.controller.SendEmailToCustomer(accountNumber, CustomerController.ResetPasswordEmailTemplate, "https://shop.test/reset");
 
             EmailMessage mail = Channel.Runtime.Outbox.Last(m => m.Address == email);
             Assert.Equal(CustomerController.ResetPasswordEmailTemplate, mail.TemplateId);

@@ -37,6 +37,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(25m, kit.DiscountedPrice);
             Assert.Equal("$25.00", kit.DiscountedPriceWithCurrency);
             Assert.Equal(7m, kit.AvailabilityCount);
+
+            var pricingController = new PricingController();
+            pricingController.SetConfiguration(Channel.Configuration);
+            Assert.Equal("RED-M", pricingController.GetIndependentProductPriceDiscount(new[] { Channel.RedShirt }, 0, 0, null, null).Single().InventoryDimensionId);
         }
 
         /// <summary>
@@ -105,6 +109,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             Assert.Equal(shopping.TotalAmount, this.Get(shopping.CartId).TotalAmount);
             Assert.Equal(2, this.Get(shopping.CartId).Items.Count);
             Assert.Throws<DataValidationException>(() => this.Get(previousCheckout));
+            var unknown = Assert.Throws<DataValidationException>(() => this.controller.CommenceCheckout("no-such-cart", null, null, Channel.Validator, Channel.SearchEngine, ShoppingCartDataLevel.Detailed));
+            Assert.Equal(DataValidationErrors.CartNotFound, unknown.ErrorResourceId);
         }
 
         /// <summary>

@@ -131,6 +131,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
 
             Assert.Equal(3, updated.Items.Single(i => i.LineId == socksLine).Quantity);
             Assert.Equal(15m + 20m, updated.TotalAmount);
+            var unknown = Assert.Throws<DataValidationException>(() => this.controller.UpdateItems("no-such-cart", null, new[] { new TransactionItem { LineId = socksLine, Quantity = 3 } }, ShoppingCartDataLevel.Minimal, Channel.Validator, Channel.SearchEngine));
+            Assert.Equal(DataValidationErrors.CartNotFound, unknown.ErrorResourceId);
         }
 
         /// <summary>
@@ -243,6 +245,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
             this.controller.SetCartAffiliationLoyaltyTiers(cartId, new long[] { 3, 4 });
 
             Assert.Equal(new long[] { 3, 4 }, this.controller.GetCartAffiliationLoyaltyTiers(cartId));
+            Assert.Equal(DataValidationErrors.CartNotFound, Assert.Throws<DataValidationException>(() => this.controller.SetCartAffiliationLoyaltyTiers("no-such-cart", new long[] { 1 })).ErrorResourceId);
+            Assert.Equal(DataValidationErrors.CartNotFound, Assert.Throws<DataValidationException>(() => this.controller.GetCartAffiliationLoyaltyTiers("no-such-cart")).ErrorResourceId);
         }
 
         private static Listing Listing(long listingId, int quantity, decimal giftCardAmount = 0)

@@ -86,6 +86,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
                     {
                         ListingId = id,
                         ItemId = isVariant ? variant.ItemId : product.ItemId,
+                        InventoryDimensionId = isVariant ? variant.InventoryDimensionId : null,
                         BasePrice = price.BasePrice,
                         TradeAgreementPrice = price.TradeAgreementPrice,
                         AdjustedPrice = price.AdjustedPrice,

@@ -399,6 +399,11 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         public string ItemId { get; set; }
 
         /// <summary>
+        /// Gets or sets the inventory dimension id of a variant.
+        /// </summary>
+        public string InventoryDimensionId { get; set; }
+
+        /// <summary>
         /// Gets or sets the base price.
         /// </summary>
         public decimal BasePrice { get; set; }

@@ -203,6 +203,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
         /// <param name="cartId">The cart identifier.</param>
         /// <param name="affiliationLoyaltyTierIds">Affiliation loyalty tier IDs.</param>
         /// <exception cref="ArgumentNullException"><paramref name="affiliationLoyaltyTierIds" /> is <c>null</c>.</exception>
+        /// <exception cref="DataValidationException">Could not find cart object.</exception>
         public virtual void SetCartAffiliationLoyaltyTiers(string cartId, IEnumerable<long> affiliationLoyaltyTierIds)
         {
             if (affiliationLoyaltyTierIds == null)
@@ -214,6 +215,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             OrderManager orderManager = OrderManager.Create(commerceRuntime);
 
             Cart cart = orderManager.GetCart(cartId, CalculationModes.None);
+            if (cart == null)
+            {
+                throw new DataValidationException(DataValidationErrors.CartNotFound, "Shopping cart {0} was not found.", cartId);
+            }
+
             cart.AffiliationLines.Clear();
             foreach (var id in affiliationLoyaltyTierIds)
             {
@@ -228,12 +234,18 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
         /// </summary>
         /// <param name="cartId">The cart identifier.</param>
         /// <returns>Affiliation loyalty tier IDs.</returns>
+        /// <exception cref="DataValidationException">Could not find cart object.</exception>
         public virtual IEnumerable<long> GetCartAffiliationLoyaltyTiers(string cartId)
         {
             CommerceRuntime commerceRuntime = CrtUtilities.GetCommerceRuntime();
             OrderManager orderManager = OrderManager.Create(commerceRuntime);
 
             Cart cart = orderManager.GetCart(cartId, CalculationModes.None);
+            if (cart == null)
+            {
+                throw new DataValidationException(DataValidationErrors.CartNotFound, "Shopping cart {0} was not found.", cartId);
+            }
+
             IList<long> loyaltyTiers = new List<long>();
             foreach (AffiliationLoyaltyTier affiliation in cart.AffiliationLines)
             {
@@ -269,6 +281,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             OrderManager orderManager = OrderManager.Create(commerceRuntime);
 
             Cart cart = orderManager.GetCart(shoppingCartId, customerId, calculationModes: CalculationModes.None);
+            if (cart == null)
+            {
+                throw new DataValidationException(DataValidationErrors.CartNotFound, "Shopping cart {0} was not found.", shoppingCartId);
+            }
 
             foreach (var item in items)
             {
@@ -409,6 +425,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
         /// <param name="dataLevel">The amount of detail to populate on the model.</param>
         /// <returns>The shopping cart.</returns>
         /// <exception cref="ArgumentNullException">Parameter cannot be null or empty.</exception>
+        /// <exception cref="DataValidationException">Could not find cart object.</exception>
         public virtual Models.ShoppingCart CommenceCheckout(string shoppingCartId, string customerId, string previousCheckoutCartId, IProductValidator productValidator, ISearchEngine searchEngine, Models.ShoppingCartDataLevel dataLevel)
         {
             if (string.IsNullOrWhiteSpace(shoppingCartId))
@@ -419,6 +436,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             CommerceRuntime commerceRuntime = CrtUtilities.GetCommerceRuntime();
             OrderManager orderManager = OrderManager.Create(commerceRuntime);
             Cart cart = orderManager.GetCart(shoppingCartId, customerId, calculationModes: CalculationModes.None);
+            if (cart == null)
+            {
+                throw new DataValidationException(DataValidationErrors.CartNotFound, "Shopping cart {0} was not found.", shoppingCartId);
+            }
 
             if (!string.IsNullOrEmpty(cart.LoyaltyCardId))
             {

@@ -289,7 +289,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
             {
                 ChannelName = loyaltyCardTransaction.ChannelName,
                 EntryDate = entryDate.ToString(),
-                EntryTime = loyaltyCardTransaction.EntryDateTime.ToShortTimeString(),
+                EntryTime = entryDate.ToShortTimeString(),
                 EntryTypeFriendly = loyaltyCardTransaction.EntryType.ToString(),
                 ExpirationDateFriendly = expirationDate.ToString(),
                 RewardPointAmountQuantity = loyaltyCardTransaction.RewardPointAmountQuantity,

@@ -124,11 +124,14 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 dataModelCustomer.Url = customer.Url;
             }
 
-            //// Language code of the customer
-            dataModelCustomer.Language = "en-us";
+            //// Language code of the customer, where the stored customer has none
+            if (string.IsNullOrEmpty(dataModelCustomer.Language))
+            {
+                dataModelCustomer.Language = "en-us";
+            }
 
             //// Update and Merge Primary address with rest of addresses
-            if (customer.Addresses != null)
+            if (customer.Addresses != null && customer.PrimaryAddress != null)
             {
                 Models.Address address = customer.Addresses.FirstOrDefault(a => a.RecordId == customer.PrimaryAddress.RecordId);
                 if (address != null)

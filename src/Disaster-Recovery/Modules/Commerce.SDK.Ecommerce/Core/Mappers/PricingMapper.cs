@@ -37,7 +37,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 viewModel = new ListingPrice();
                 viewModel.ListingId = productPrice.ListingId;
                 viewModel.ItemId = productPrice.ItemId;
-                viewModel.InventoryDimensionId = productPrice.ItemId;
+                viewModel.InventoryDimensionId = productPrice.InventoryDimensionId;
                 viewModel.BasePriceWithCurrency = Utilities.ToCurrencyString(productPrice.BasePrice, this.configurationValue.GetCurrentCulture());
                 viewModel.BasePrice = productPrice.BasePrice;
                 viewModel.TradeAgreementPriceWithCurrency = Utilities.ToCurrencyString(productPrice.TradeAgreementPrice, this.configurationValue.GetCurrentCulture());

@@ -291,7 +291,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             };
 
             var customerManager = CustomerManager.Create(CrtUtilities.GetCommerceRuntime());
-            customerManager.SendEmailToCustomer(customerId, ResetPasswordEmailTemplate, templateParam);
+            customerManager.SendEmailToCustomer(customerId, templateId, templateParam);
         }
 
         /// <summary>
