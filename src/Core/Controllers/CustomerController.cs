@@ -191,7 +191,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             var dmCustomer = customerManager.GetCustomer(customer.AccountNumber);
             dmCustomer = CustomerMapper.UpdateDataModel(dmCustomer, customer);
 
-            dmCustomer = customerManager.UpdateCustomer(dmCustomer);
+            customerManager.UpdateCustomer(dmCustomer);
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             }
 
             customer = CustomerMapper.ConvertToDataModel(customer, updatedAddresses);
-            var result = customerManager.UpdateCustomer(customer);
+            customerManager.UpdateCustomer(customer);
         }
 
         /// <summary>
@@ -263,11 +263,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
         /// <returns>Account number.</returns>
         public virtual string GetRegisteredCustomerIdByEmailAddress(string emailAddress)
         {
-            string identityProvider = "f|%|" + emailAddress;
+            string userId = "f|%|" + emailAddress;
 
             UserCustomerMap userCustomerMap;
             if (this.AuthorizationManager.TryReadCustomerMap(
-                identityProvider,
+                userId,
                 out userCustomerMap) &&
                 userCustomerMap.Status == UserCustomerMapStatus.Active)
             {

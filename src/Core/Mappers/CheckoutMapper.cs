@@ -39,14 +39,14 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
         /// <returns>The line delivery preference.</returns>
         internal static Models.LineDeliveryPreference ConvertToViewModel(Commerce.Runtime.DataModel.LineDeliveryPreference lineDeliveryPreference)
         {
-            Models.LineDeliveryPreference linDeliveryPreferenceViewModel = new Models.LineDeliveryPreference()
+            Models.LineDeliveryPreference lineDeliveryPreferenceViewModel = new Models.LineDeliveryPreference()
             {
                 LineId = lineDeliveryPreference.LineId
             };
 
-            linDeliveryPreferenceViewModel.DeliveryPreferenceTypes = ConvertToViewModel(lineDeliveryPreference.DeliveryPreferenceTypes);
+            lineDeliveryPreferenceViewModel.DeliveryPreferenceTypes = ConvertToViewModel(lineDeliveryPreference.DeliveryPreferenceTypes);
 
-            return linDeliveryPreferenceViewModel;
+            return lineDeliveryPreferenceViewModel;
         }
 
         /// <summary>

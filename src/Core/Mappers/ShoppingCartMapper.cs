@@ -317,7 +317,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
 
             Collection<DataModel.CartLine> cartLines = new Collection<DataModel.CartLine>();
             ChannelManager channelManager = ChannelManager.Create(CrtUtilities.GetCommerceRuntime());
-            string astoreDefinedGiftCardItemId = channelManager.GetChannelConfiguration().GiftCardItemId;
+            string storeDefinedGiftCardItemId = channelManager.GetChannelConfiguration().GiftCardItemId;
             IEnumerable<DataModel.Product> products = this.GetProducts(recordIdToListingsDictionary.Keys);
             foreach (DataModel.Product product in products)
             {
@@ -330,7 +330,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                             productValidator.ValidateProductDetails(inputListing.ProductDetails);
                             DataModel.CartLine cartLine = new DataModel.CartLine();
                             cartLine.LineData = this.GetCartItemFromProductListing(product, inputListing);
-                            if (string.Equals(product.ItemId, astoreDefinedGiftCardItemId, StringComparison.InvariantCultureIgnoreCase))
+                            if (string.Equals(product.ItemId, storeDefinedGiftCardItemId, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 // If product is gift card, set required properties in the cart line
                                 SetCartLineGiftCardProperties(cartLine, inputListing.GiftCardAmount);
@@ -354,7 +354,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                                 productValidator.ValidateProductDetails(inputListing.ProductDetails);
                                 DataModel.CartLine cartLine = new DataModel.CartLine();
                                 cartLine.LineData = this.GetCartItemFromProductListing(product.CompositionInformation.VariantInformation.IndexedVariants[productRecordId], inputListing);
-                                if (string.Equals(product.ItemId, astoreDefinedGiftCardItemId, StringComparison.InvariantCultureIgnoreCase))
+                                if (string.Equals(product.ItemId, storeDefinedGiftCardItemId, StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     // If product is gift card, set required properties in the cart line
                                     SetCartLineGiftCardProperties(cartLine, inputListing.GiftCardAmount);
@@ -520,7 +520,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
         /// <returns>The data model tokenized payment card details.</returns>
         internal static DataModel.TokenizedPaymentCard ConvertToDataModel(TokenizedPaymentCard tokenizedPaymentCard, string paymentConnectorServiceAccountId)
         {
-            var tokenizedCartTenderLine = new DataModel.TokenizedPaymentCard()
+            var dmTokenizedPaymentCard = new DataModel.TokenizedPaymentCard()
             {
                 Address1 = string.Format(CultureInfo.CurrentCulture, "{0} {1}", tokenizedPaymentCard.PaymentAddress.StreetNumber, tokenizedPaymentCard.PaymentAddress.Street),
                 City = tokenizedPaymentCard.PaymentAddress.City,
@@ -539,7 +539,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 }
             };
 
-            return tokenizedCartTenderLine;
+            return dmTokenizedPaymentCard;
         }
 
         /// <summary>
@@ -553,9 +553,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
             var currency = channelManager.GetChannelConfiguration().Currency;
             var tenderTypes = channelManager.GetChannelTenderTypes(new DataModel.QueryResultSettings()).Results;
 
-            var storeCreditTenderTypes = tenderTypes.Where(t => t.OperationId == (int)DataModel.RetailOperation.PayCard);
+            var cardTenderTypes = tenderTypes.Where(t => t.OperationId == (int)DataModel.RetailOperation.PayCard);
             var giftCardTenderTypes = tenderTypes.Where(t => t.OperationId == (int)DataModel.RetailOperation.PayGiftCertificate);
-            var loyaltyCardTenderTypeIds = tenderTypes.Where(t => t.OperationId == (int)DataModel.RetailOperation.PayLoyalty);
+            var loyaltyCardTenderTypes = tenderTypes.Where(t => t.OperationId == (int)DataModel.RetailOperation.PayLoyalty);
 
             // If we're paying with a credit card, we need to set the Tender Type Id by looking up for Pay Card operation as it is a configurable setting
             bool hasPaymentCards = tenderDataLines.Any(t => t.PaymentCard != null || t.TokenizedPaymentCard != null);
@@ -568,16 +568,16 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
 
             if (hasPaymentCards)
             {
-                if (!storeCreditTenderTypes.Any())
+                if (!cardTenderTypes.Any())
                 {
                     throw new ConfigurationException(ConfigurationErrors.UnableToFindTenderTypeConfig, "Operation id for credit card tender type not found");
                 }
-                else if (storeCreditTenderTypes.Skip(1).Any())
+                else if (cardTenderTypes.Skip(1).Any())
                 {
                     throw new ConfigurationException(ConfigurationErrors.UnableToFindTenderTypeConfig, "Multiple operation id for tender type credit card exists");
                 }
 
-                cardTenderTypeId = storeCreditTenderTypes.Single().TenderTypeId;
+                cardTenderTypeId = cardTenderTypes.Single().TenderTypeId;
             }
 
             if (hasGiftCards)
@@ -596,16 +596,16 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
 
             if (hasLoyaltyCards)
             {
-                if (!loyaltyCardTenderTypeIds.Any())
+                if (!loyaltyCardTenderTypes.Any())
                 {
                     throw new ConfigurationException(ConfigurationErrors.UnableToFindTenderTypeConfig, "Operation id for loyalty card tender type not found");
                 }
-                else if (loyaltyCardTenderTypeIds.Skip(1).Any())
+                else if (loyaltyCardTenderTypes.Skip(1).Any())
                 {
                     throw new ConfigurationException(ConfigurationErrors.UnableToFindTenderTypeConfig, "Multiple operation id for tender type loyalty card exists");
                 }
 
-                loyaltyCardTenderTypeId = loyaltyCardTenderTypeIds.Single().TenderTypeId;
+                loyaltyCardTenderTypeId = loyaltyCardTenderTypes.Single().TenderTypeId;
             }
 
             var cartTenderLines = new List<DataModel.CartTenderLine>();
