@@ -63,8 +63,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 {
                     Dictionary<long, long> variantToMasterLookup = new Dictionary<long, long>();
                     long cartItemId = transactionItem.ProductId; // Product is resolved for existing cart line, this will be effective variant product.
-                    ProductVariant variant = null;
-                    variant = kitProductMaster.CompositionInformation.VariantInformation.Variants.Where((ProductVariant v) => v.DistinctProductVariantId == cartItemId).SingleOrDefault();
+                    ProductVariant variant = kitProductMaster.CompositionInformation.VariantInformation.Variants.Where((ProductVariant v) => v.DistinctProductVariantId == cartItemId).SingleOrDefault();
 
                     if (variant != null)
                     {

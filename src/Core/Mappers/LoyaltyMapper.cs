@@ -323,8 +323,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
         /// <returns>Readonly collection of <c>LoyaltyCardTransaction</c>.</returns>
         internal static ReadOnlyCollection<LoyaltyCardTransaction> ConvertToViewModel(PagedResult<Dynamics.Commerce.Runtime.DataModel.LoyaltyCardTransaction> pagedResult)
         {
-            ReadOnlyCollection<Dynamics.Commerce.Runtime.DataModel.LoyaltyCardTransaction> list = pagedResult.Results;
-            return ConvertToViewModel(list);
+            return ConvertToViewModel(pagedResult.Results);
         }
 
         #endregion Methods
