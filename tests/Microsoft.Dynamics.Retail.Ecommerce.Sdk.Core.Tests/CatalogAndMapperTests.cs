@@ -13,7 +13,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
     using DataModel = Microsoft.Dynamics.Commerce.Runtime.DataModel;
 
     /// <summary>
-    /// The catalog jobs of <see cref="DemoController" />, and the mapper conversions that no public call reaches.
+    /// The catalog calls of <see cref="DemoController" />, and the mapper conversions that no public call reaches.
     /// </summary>
     public class CatalogAndMapperTests
     {

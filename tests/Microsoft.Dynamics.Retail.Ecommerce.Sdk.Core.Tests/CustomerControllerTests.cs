@@ -12,7 +12,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
     using DataModel = Microsoft.Dynamics.Commerce.Runtime.DataModel;
 
     /// <summary>
-    /// The jobs of <see cref="CustomerController" />, called as a storefront calls them, and the address rules of <see cref="CustomerMapper" />.
+    /// The calls of <see cref="CustomerController" />, made as a storefront makes them, and the address rules of <see cref="CustomerMapper" />.
     /// </summary>
     public class CustomerControllerTests
     {

@@ -10,7 +10,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
     using DataModel = Microsoft.Dynamics.Commerce.Runtime.DataModel;
 
     /// <summary>
-    /// The kit, price, availability, loyalty and checkout jobs of <see cref="ShoppingCartController" />.
+    /// The kit, price, availability, loyalty and checkout calls of <see cref="ShoppingCartController" />.
     /// </summary>
     public class KitAndCheckoutTests
     {

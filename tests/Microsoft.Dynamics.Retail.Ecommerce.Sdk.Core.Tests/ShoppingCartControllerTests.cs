@@ -8,7 +8,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Tests
     using Xunit;
 
     /// <summary>
-    /// The shopping cart jobs of <see cref="ShoppingCartController" />, called as a storefront calls them.
+    /// The shopping cart calls of <see cref="ShoppingCartController" />, made as a storefront makes them.
     /// </summary>
     public class ShoppingCartControllerTests
     {
